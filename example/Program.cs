@@ -52,7 +52,7 @@ public static class Commands
                 events = () => target.SendMessage(words[2], value);
                 break;
             case "add":
-                events = () => new GameObject(words[1]).AddComponent(typeof(GameController).Assembly.GetType(words[1]));
+                new GameObject(words[1]).AddComponent(typeof(GameController).Assembly.GetType(words[1]));
                 break;
             default:
                 Console.WriteLine("commands: space down, space up, escape, wait SECONDS, send PATH METHOD [VALUE], add COMPONENT");
