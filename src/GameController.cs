@@ -55,6 +55,8 @@ public class GameController : MonoBehaviour
         Invoke(CameraController.SetCameraFOV); //Needs to be done after one frame or else the viewport transformation doesn't work.
         Background.Reset();
         Player.score = 0;
+        Player.ClearEffects();
+        ScoresHandler.Hide();
         Player.ActivateOverlay("all", false);
 
         gameStarted = true;
