@@ -148,7 +148,7 @@ public class Player : PonyObj
 
         if (checkBuffer && scoreBuffer > 1)
         {
-            AddScore(Mathf.FloorToInt(scoreBuffer), false);
+            score += Mathf.FloorToInt(scoreBuffer);
             scoreBuffer -= Mathf.FloorToInt(scoreBuffer);
         }
     }
