@@ -9,7 +9,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0);
-        public static Vector2 operator *(float f, Vector2 v) => new(f * v.x, f * v.y);
     }
 
     public struct Vector3
@@ -22,8 +21,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(float f, Vector3 v) => new(f * v.x, f * v.y, f * v.z);
-        public static Vector3 operator *(Vector3 v, float f) => f * v;
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Quaternion
@@ -33,10 +30,7 @@ namespace UnityEngine
         public static Quaternion Euler(float x, float y, float z) => new() { eulerAngles = new Vector3(x, y, z) };
     }
 
-    public struct Color
-    {
-        public float r, g, b, a;
-    }
+    public struct Color { }
 
     public static class Mathf
     {
