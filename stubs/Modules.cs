@@ -131,7 +131,7 @@ namespace UnityEngine
         public Vector2 velocity;
     }
 
-    public class Collider2D : Behaviour { }
+    public class Collider2D : Component { }
 
     // An axis-aligned box at the transform.
     public class BoxCollider2D : Collider2D
@@ -165,7 +165,7 @@ namespace UnityEngine
         {
             RaycastHit2D hit = default;
             float nearest = float.MaxValue;
-            foreach (var box in Host.Live<BoxCollider2D>().Where(b => b.enabled && (layerMask & 1 << b.gameObject.layer) != 0))
+            foreach (var box in Host.Live<BoxCollider2D>().Where(b => (layerMask & 1 << b.gameObject.layer) != 0))
             {
                 float near = 0, far = distance;
                 if (Slab(origin.x, direction.x, box.Min.x, box.Max.x, ref near, ref far) &&
