@@ -71,7 +71,7 @@ public class Combo : Interactable
             Player.AddScore(Mathf.Pow(scoreIncrease, num) * scoreBase, true);
             AudioManager.PlaySFX("ding");
         }
-        if (num == sequenceLength)
+        if (num == sequenceLength && progress == num)
         {
             Player.Instance.ScoreBoost += 6;
             AudioManager.PlaySFX("ding");

@@ -192,6 +192,9 @@ public class JobTests : Play
         Run("wait 0");
         Assert.Equal(1, Rider.ScoreBoost);
         Assert.True(Playing("error"));
+        first.GetComponentsInChildren<Combo>()[^1].transform.position = Rider.transform.position;
+        Run("wait 0");
+        Assert.Equal(1, Rider.ScoreBoost);
     }
 
     [Fact]
