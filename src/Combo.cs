@@ -29,7 +29,7 @@ public class Combo : Interactable
     }
     protected override void Update()
     {
-        if (numInSequence == 15 && 
+        if (numInSequence == sequenceLength && 
             Player.Instance.transform.position.x > transform.position.x + 5 &&
             first != null)
         {
