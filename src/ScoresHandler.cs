@@ -45,7 +45,7 @@ public class ScoresHandler : MonoBehaviour
         SortActive();
 
         bool success = false;
-        if (activeScoreData.entries.Count < 10)
+        if (activeScoreData.entries.Count < ScoreSave.listLength)
         {
             activeScoreData.entries.Add(score);
             success = true;
@@ -100,7 +100,7 @@ public class ScoresHandler : MonoBehaviour
         //header
         Instantiate(Instance.scoreLinePrefab, Instance.scoreLineContainer);
 
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < ScoreSave.listLength; i++)
         {
             Score score = activeScoreData.entries[i];
 
@@ -231,7 +231,7 @@ public class ScoresHandler : MonoBehaviour
             score = 0
         };
 
-        for (int i = 3; i < 10; i++)
+        for (int i = 3; i < ScoreSave.listLength; i++)
         {
             newScore.entries.Add(s3);
         }
