@@ -153,10 +153,10 @@ public class ScoresHandler : MonoBehaviour
         {
             using (ZipArchive archive = new ZipArchive(zipToOpen, ZipArchiveMode.Update))
             {
-                ZipArchiveEntry med = archive.GetEntry("scores.json");
-                if (med != null)
+                ZipArchiveEntry entry = archive.GetEntry("scores.json");
+                if (entry != null)
                 {
-                    using (StreamReader reader = new(med.Open()))
+                    using (StreamReader reader = new(entry.Open()))
                     {
                         return reader.ReadToEnd();
                     }
@@ -179,13 +179,13 @@ public class ScoresHandler : MonoBehaviour
         {
             using (ZipArchive archive = new(zipToOpen, ZipArchiveMode.Update))
             {
-                ZipArchiveEntry med = archive.GetEntry("scores.json");
-                if (med != null)
+                ZipArchiveEntry entry = archive.GetEntry("scores.json");
+                if (entry != null)
                 {
-                    med.Delete();
+                    entry.Delete();
                 }
-                med = archive.CreateEntry("scores.json");
-                using (StreamWriter writer = new(med.Open()))
+                entry = archive.CreateEntry("scores.json");
+                using (StreamWriter writer = new(entry.Open()))
                 {
                     writer.Write(data);
                 }
@@ -195,7 +195,7 @@ public class ScoresHandler : MonoBehaviour
 
     static ScoreSave CreateDefaultScores()
     {
-        ScoreSave newScore = new();
+        ScoreSave defaultScores = new();
 
         Score s1 = new()
         {
@@ -204,8 +204,8 @@ public class ScoresHandler : MonoBehaviour
             distanceTravelled = 1000000,
             time = 1200
         };
-        newScore.entries = new();
-        newScore.entries.Add(s1);
+        defaultScores.entries = new();
+        defaultScores.entries.Add(s1);
 
         Score s4 = new()
         {
@@ -214,7 +214,7 @@ public class ScoresHandler : MonoBehaviour
             distanceTravelled = 65307,
             time = 833
         };
-        newScore.entries.Add(s4);
+        defaultScores.entries.Add(s4);
 
         Score s2 = new()
         {
@@ -223,7 +223,7 @@ public class ScoresHandler : MonoBehaviour
             distanceTravelled = 0,
             time = 35
         };
-        newScore.entries.Add(s2);
+        defaultScores.entries.Add(s2);
 
         Score s3 = new()
         {
@@ -233,10 +233,10 @@ public class ScoresHandler : MonoBehaviour
 
         for (int i = 3; i < ScoreSave.listLength; i++)
         {
-            newScore.entries.Add(s3);
+            defaultScores.entries.Add(s3);
         }
 
-        return newScore;
+        return defaultScores;
     }
 
     [System.Serializable]
