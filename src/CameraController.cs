@@ -24,7 +24,7 @@ public class CameraController : MonoBehaviour
     private static float StandardHorizontalFOV => Camera.VerticalToHorizontalFieldOfView(78f, 16f / 9f);
     public static float NeededCameraFOV()
     {
-        float aspect = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         return Camera.HorizontalToVerticalFieldOfView(StandardHorizontalFOV, aspect);
     }
     public static void SetCameraFOV()

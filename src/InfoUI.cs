@@ -39,7 +39,7 @@ public class InfoUI : MonoBehaviour
 
         speedField.text = FormatNumber(Player.ActualSpeed) + " h/s";
         altitudeField.text = FormatNumber(Player.Altitude);
-        timeField.text = FormatTime(Time.time - GameController.timeGameStarted); ;
+        timeField.text = FormatTime(Time.time - GameController.timeGameStarted);
         distanceField.text = FormatNumber(Player.Instance.transform.position.x);
         angleField.text = FormatNumber(Player.Instance.currentFloor.Angle) + "°/" + FormatNumber(FloorManager.Instance.currentAngle) + "°";
         scoreMultField.text = "x" + FormatNumber(Player.Instance.ScoreMult);
